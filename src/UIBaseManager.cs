@@ -1,3 +1,4 @@
+using SimplyBullets;
 using UnityEngine;
 
 public class UIBaseManager : MonoBehaviour
