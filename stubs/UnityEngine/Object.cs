@@ -35,7 +35,7 @@ namespace UnityEngine
         /// </summary>
         public static T[] FindObjectsOfType<T>() where T : Component
         {
-            return Engine.Active().Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
+            return Engine.Active().SelectMany(go => go.m_components.OfType<T>()).ToArray();
         }
     }
 
