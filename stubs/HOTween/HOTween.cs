@@ -42,7 +42,7 @@ namespace Holoville.HOTween
     }
 
     /// <summary>
-    /// Moves a property of its target by reflection: a PlugString shows the share of its text that
+    /// Moves a field of its target by reflection: a PlugString shows the share of its text that
     /// the time has reached, a Color moves linearly from its value at the start to the end value.
     /// </summary>
     public class Tweener
@@ -64,7 +64,6 @@ namespace Holoville.HOTween
         internal void Apply(float share)
         {
             FieldInfo field = m_target.GetType().GetField(m_parms.m_property);
-            PropertyInfo property = m_target.GetType().GetProperty(m_parms.m_property);
             object value;
             if (m_parms.m_endValue is PlugString)
             {
@@ -76,20 +75,13 @@ namespace Holoville.HOTween
                 if (!m_started)
                 {
                     m_started = true;
-                    m_from = (Color)(field != null ? field.GetValue(m_target) : property.GetValue(m_target));
+                    m_from = (Color)field.GetValue(m_target);
                 }
                 Color to = (Color)m_parms.m_endValue;
                 value = new Color(m_from.r + (to.r - m_from.r) * share, m_from.g + (to.g - m_from.g) * share,
                                   m_from.b + (to.b - m_from.b) * share, m_from.a + (to.a - m_from.a) * share);
             }
-            if (field != null)
-            {
-                field.SetValue(m_target, value);
-            }
-            else
-            {
-                property.SetValue(m_target, value);
-            }
+            field.SetValue(m_target, value);
         }
     }
 
