@@ -83,12 +83,13 @@ namespace Example
                     item.Click();
                     break;
                 case "tap":
-                    if (GameObject.Find(words[1]) == null)
+                    GameObject tapped = GameObject.Find(words[1]);
+                    if (tapped == null)
                     {
                         Console.WriteLine("nothing to tap: " + words[1]);
                         return true;
                     }
-                    GameObject.Find(words[1]).SendMessage("OnMouseDown");
+                    tapped.SendMessage("OnMouseDown");
                     break;
                 case "shoot":
                     Shoot(Number(1), Number(2));
@@ -151,7 +152,8 @@ namespace Example
                 tk2dTextMesh text = t.GetComponent<tk2dTextMesh>();
                 StarsController stars = t.GetComponent<StarsController>() ?? Inside<StarsController>(t);
                 tk2dUIToggleControl toggle = t.GetComponent<tk2dUIToggleControl>();
-                string line = t.GetComponent<tk2dUIItem>() != null ? "button " + t.name + (Label(t) != null ? " \"" + Label(t) + "\"" : string.Empty)
+                string label = Label(t);
+                string line = t.GetComponent<tk2dUIItem>() != null ? "button " + t.name + (label != null ? " \"" + label + "\"" : string.Empty)
                                   + (stars != null ? " stars " + Shown(stars) : string.Empty) + (toggle != null ? (toggle.IsOn ? " on" : " off") : string.Empty)
                                   + (t.collider.enabled ? string.Empty : " locked")
                     : text != null ? "text " + t.name + " \"" + text.text + "\"" + (text.color.a < 1 ? " alpha " + text.color.a.ToString("0.00") : string.Empty)
