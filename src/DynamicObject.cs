@@ -45,7 +45,15 @@ public class DynamicObject : MonoBehaviour
         {
             if (GetComponent<AudioSource>() != null)
             {
-                GetComponent<AudioSource>().Play();
+                if (m_destroyOnShot)
+                {
+                    // The crate goes this frame, so its sound plays from a point that outlives it.
+                    AudioSource.PlayClipAtPoint(GetComponent<AudioSource>().clip, transform.position);
+                }
+                else
+                {
+                    GetComponent<AudioSource>().Play();
+                }
             }
 
             if (m_destroyBullet)

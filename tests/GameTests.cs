@@ -135,11 +135,10 @@ namespace Tests
             if (Play.Elsewhere(this)) return;
             Play.Start();
             Play.Do("click Play");
-            AudioSource crash = GameObject.Find("Barrel").GetComponent<AudioSource>();
             GameObject beside = Targets()[1];
             Play.Do("shoot 5 3", "wait 0.5");
-            Assert.True(crash.isPlaying);
             Assert.Null(GameObject.Find("Barrel"));
+            Assert.True(GameObject.Find("One shot audio").GetComponent<AudioSource>().isPlaying);
             Assert.Null(GameObject.FindWithTag("Bullet"));
             Play.Do("wait 1");
             Assert.Equal(Game.DEAD, beside.layer);

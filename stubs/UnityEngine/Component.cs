@@ -187,14 +187,34 @@ namespace UnityEngine
 
         public float pitch = 1;
         public float volume = 1;
+        public AudioClip clip;
 
         public bool isPlaying => m_playing;
+
+        /// <summary>
+        /// Plays a clip from a new object at a point, so the sound outlives whatever started it.
+        /// </summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+        }
 
         public void Play() => m_playing = true;
 
         public void Stop() => m_playing = false;
 
         public void Pause() => m_playing = false;
+    }
+
+    /// <summary>
+    /// A sound's data; nothing is held.
+    /// </summary>
+    public class AudioClip : Object
+    {
     }
 
     /// <summary>
