@@ -14,7 +14,7 @@ public class UIBaseManager : MonoBehaviour
     [SerializeField]
     private tk2dTextMesh m_level;
 
-    private int leesLevel;
+    private int m_levelNumber;
     private static UIBaseManager instance;
 
     public static UIBaseManager Instance
@@ -33,8 +33,8 @@ public class UIBaseManager : MonoBehaviour
     }
     void Start()
     {
-        leesLevel = Globals.lvToLoad;
-        m_level.text = (m_addPrefix ? "Level: " : string.Empty) + leesLevel.ToString();
+        m_levelNumber = Globals.lvToLoad;
+        m_level.text = (m_addPrefix ? "Level: " : string.Empty) + m_levelNumber.ToString();
         m_level.Commit();
     }
     void Update()
