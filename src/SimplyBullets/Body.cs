@@ -116,10 +116,9 @@ namespace SimplyBullets
             m_arms[1].SetActive(true);
             rigidbody2D.AddTorque(500.0f);
             GetComponent<SpriteRenderer>().sprite = BodyManager.Instance.DeadBody;
-            GameObject o = this.gameObject;
             BodyManager.Instance.NumbersOfBodies--;
             // Layer 13 marks dead bodies; Boom ignores bodies on it.
-            this.SetLayerRecursively(o, 13);
+            this.SetLayerRecursively(gameObject, 13);
         }
 
         public void Bloody()
