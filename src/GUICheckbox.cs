@@ -21,9 +21,9 @@ public class GUICheckbox : MonoBehaviour
 		SendMessage (functionToCall, true);
 	}
 	
-	private void soundToggleClicked(bool isOn)
+	private void soundToggleClicked(bool fromToggle)
 	{
-		if (isOn)
+		if (fromToggle)
 		{
 			Globals.snd = GetComponent<tk2dUIToggleControl>().IsOn;
 		}
